@@ -1,0 +1,7 @@
+public enum WeatherTypes
+{
+    NIGHT,
+    MORNING,
+    DAY,
+    EVENING
+}
