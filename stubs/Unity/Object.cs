@@ -81,6 +81,7 @@ namespace UnityEngine
         }
 
         public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
+        public T[] GetComponents<T>() => components.OfType<T>().ToArray();
         public Component GetComponent(Type type) => components.FirstOrDefault(type.IsInstanceOfType);
 
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
@@ -121,7 +122,18 @@ namespace UnityEngine
             }
         }
 
-        public static GameObject Find(string name) => Host.Objects.FirstOrDefault(go => go.activeInHierarchy && go.name == name);
+        // As Unity: a name with '/' is a path of parents, the last part the object's own name.
+        public static GameObject Find(string name) => Host.Objects.FirstOrDefault(go => go.activeInHierarchy && go.HasPath(name.Split('/')));
+
+        private bool HasPath(string[] path)
+        {
+            var transform = this.transform;
+            for (int i = path.Length - 1; i >= 0; i--, transform = transform.parent)
+            {
+                if (transform == null || transform.gameObject.name != path[i]) return false;
+            }
+            return true;
+        }
     }
 
     public class Component : Object
