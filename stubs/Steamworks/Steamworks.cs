@@ -69,7 +69,7 @@ namespace Steamworks.Data
 
         public bool Trigger(bool apply = true)
         {
-            if (!State) Console.WriteLine("Steam: achievement unlocked " + Identifier);
+            Console.WriteLine("Steam: achievement unlocked " + Identifier);
             SteamUserStats.Unlocked[Identifier] = true;
             return true;
         }

@@ -33,6 +33,10 @@ namespace UI
 
         private void Update()
         {
+            if (_movingCredits)
+            {
+                _scrollbar.value -= _velocity * Time.deltaTime;
+            }
             if (Input.GetKeyDown(KeyCode.Escape))
             {
                 BackToMenu();
