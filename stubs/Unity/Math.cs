@@ -173,6 +173,7 @@ namespace UnityEngine
         private static readonly int[] Permutation = MakePermutation();
 
         public static float Abs(float f) => Math.Abs(f);
+        public static float Sign(float f) => f >= 0 ? 1 : -1;
         public static int Clamp(int value, int min, int max) => Math.Clamp(value, min, max);
         public static float Clamp(float value, float min, float max) => Math.Clamp(value, min, max);
         public static float Clamp01(float value) => Math.Clamp(value, 0, 1);
