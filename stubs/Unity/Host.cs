@@ -103,7 +103,6 @@ namespace UnityEngine
         public static void Release(KeyCode key) => Input.Release(key);
 
         public static void Focus(bool hasFocus) => Each("OnApplicationFocus", hasFocus);
-        public static void Pause(bool isPaused) => Each("OnApplicationPause", isPaused);
 
         // Sets a serialized field by name, as a scene or asset file would.
         public static T Set<T>(T target, string field, object value)

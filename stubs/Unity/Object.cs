@@ -142,10 +142,8 @@ namespace UnityEngine
 
         public GameObject gameObject { get; internal set; }
         public Transform transform => gameObject.transform;
-        public string tag => gameObject.tag;
         public override string name { get => gameObject.name; set => gameObject.name = value; }
 
-        public bool CompareTag(string tag) => gameObject.CompareTag(tag);
         public T GetComponent<T>() => gameObject.GetComponent<T>();
     }
 
@@ -184,10 +182,7 @@ namespace UnityEngine
         public Vector3 eulerAngles => rotation.eulerAngles;
         public Vector3 forward => rotation * Vector3.forward;
         public Transform parent { get; private set; }
-        public int childCount => children.Count;
         internal Transform Root => parent == null ? this : parent.Root;
-
-        public Transform GetChild(int index) => children[index];
 
         public void SetParent(Transform parent)
         {
