@@ -65,5 +65,9 @@ public abstract class GameTest : IDisposable
 
     protected static T Find<T>(string name) => GameObject.Find(name).GetComponent<T>();
 
-    public void Dispose() => Console.SetOut(_console);
+    public void Dispose()
+    {
+        Console.SetOut(_console);
+        Directory.Delete(Application.persistentDataPath, true);
+    }
 }
