@@ -281,14 +281,14 @@ public static class Scenes
     // Missing art is a blank placeholder.
     private static Sprite Art(string name) => Sprite.Create(Texture(name), new Rect(0, 0, 1, 1), Vector2.zero);
 
-    private static T Make<T>(string name, Component parent = null) where T : Component
+    public static T Make<T>(string name, Component parent = null) where T : Component
     {
         var gameObject = new GameObject(name);
         gameObject.transform.SetParent(parent?.transform);
         return gameObject.GetComponent<T>() ?? gameObject.AddComponent<T>();
     }
 
-    private static T Child<T>(Component owner, string field) where T : Component
+    public static T Child<T>(Component owner, string field) where T : Component
     {
         var name = field.TrimStart('_');
         var child = Make<T>(char.ToUpper(name[0]) + name.Substring(1), owner);

@@ -23,8 +23,8 @@ public class SystemTests : GameTest
             Replic(-1, "north", new[] { "Take a coat" }));
         int calls = 0;
         var panel = OpenDialogue(settings, () => calls++);
-        var rect = Find<RectTransform>("panelTransform");
-        var text = Find<TMP_Text>("replicText");
+        var rect = Find<RectTransform>("PanelTransform");
+        var text = Find<TMP_Text>("ReplicText");
         Assert.Equal(Closed, rect.anchoredPosition);
         Host.Run(0.5f);
         Assert.True(rect.anchoredPosition.y < Closed.y && rect.anchoredPosition.y > Opened.y);
@@ -32,24 +32,24 @@ public class SystemTests : GameTest
         Assert.Equal(Opened, rect.anchoredPosition);
         Assert.InRange(text.text.Length, 1, 30);
         Assert.StartsWith(text.text, "Hello, driver. Long road ahead.");
-        var image = Find<Image>("imageModule");
+        var image = Find<Image>("ImageModule");
         Assert.True(image.enabled);
         Assert.Same(Maps[1], image.sprite);
         Press(KeyCode.Return);
         Assert.Equal("Hello, driver. Long road ahead.", text.text);
-        Assert.Null(GameObject.Find("skipTextTypingButton"));
-        Click("textButton");
-        Click("skipTextTypingButton");
+        Assert.Null(GameObject.Find("SkipTextTypingButton"));
+        Click("TextButton");
+        Click("SkipTextTypingButton");
         Assert.Equal("Where to?", text.text);
         Assert.Equal("North", Find<TMP_Text>("Answer0").text);
         Assert.Equal("South", Find<TMP_Text>("Answer1").text);
         Assert.Null(GameObject.Find("Answer2"));
         Says("Answer0", "North");
-        Assert.Null(GameObject.Find("answersController"));
+        Assert.Null(GameObject.Find("AnswersController"));
         Assert.False(image.enabled);
-        Says("textButton", "Cold up there");
-        Says("textButton", "Take a coat");
-        Click("textButton");
+        Says("TextButton", "Cold up there");
+        Says("TextButton", "Take a coat");
+        Click("TextButton");
         Host.Run(2);
         Assert.False(panel.IsOpen);
         Assert.Equal(Closed, rect.anchoredPosition);
@@ -67,11 +67,11 @@ public class SystemTests : GameTest
         int calls = 0;
         var panel = OpenDialogue(settings, () => calls++);
         Host.Run(2);
-        Assert.Equal("Rain?", Find<TMP_Text>("replicText").text);
-        Says("textButton", "Wipers on");
+        Assert.Equal("Rain?", Find<TMP_Text>("ReplicText").text);
+        Says("TextButton", "Wipers on");
         Says("Answer0", "Sure");
-        Says("textButton", "Good");
-        Click("textButton");
+        Says("TextButton", "Good");
+        Click("TextButton");
         Host.Run(2);
         Assert.False(panel.IsOpen);
         Assert.Equal(1, calls);
@@ -206,7 +206,7 @@ public class SystemTests : GameTest
     {
         Click(button);
         Host.Run(1);
-        Assert.Equal(text, Find<TMP_Text>("replicText").text);
+        Assert.Equal(text, Find<TMP_Text>("ReplicText").text);
     }
 
     private static DialoguePanel OpenDialogue(DialogueSettings settings, System.Action callback)
@@ -226,45 +226,31 @@ public class SystemTests : GameTest
 
     private static void DialogueScene()
     {
-        var ui = Make<UISystem>("UISystem");
-        ui.soundsController = Make<SoundsController>("SoundsController", ui);
+        var ui = Scenes.Make<UISystem>("UISystem");
+        ui.soundsController = Scenes.Make<SoundsController>("SoundsController", ui);
         foreach (var field in new[] { "_uiSource", "_wipersSource", "_rainSource" })
         {
-            Host.Set(ui.soundsController, field, Make<AudioSource>(field, ui.soundsController));
+            Scenes.Child<AudioSource>(ui.soundsController, field);
         }
-        var panel = Make<DialoguePanel>("DialoguePanel");
+        var panel = Scenes.Make<DialoguePanel>("DialoguePanel");
         Host.Set(panel, "_panelType", PanelType.DialoguePanel);
-        var rect = Part<RectTransform>(panel, "_panelTransform");
+        var rect = Scenes.Child<RectTransform>(panel, "_panelTransform");
         rect.sizeDelta = new Vector2(800, Closed.y);
         rect.anchoredPosition = Opened;
-        Part<Image>(panel, "_dialogueCharacterAvatarImage");
-        Part<TextMeshProUGUI>(panel, "_replicText");
-        Part<Button>(panel, "_textButton");
-        Part<Button>(panel, "_skipTextTypingButton");
-        var answers = Part<AnswersController>(panel, "_answersController");
-        var buttons = Enumerable.Range(0, 3).Select(i => Make<Button>("Answer" + i, answers)).ToArray();
+        Scenes.Child<Image>(panel, "_dialogueCharacterAvatarImage");
+        Scenes.Child<TextMeshProUGUI>(panel, "_replicText");
+        Scenes.Child<Button>(panel, "_textButton");
+        Scenes.Child<Button>(panel, "_skipTextTypingButton");
+        var answers = Scenes.Child<AnswersController>(panel, "_answersController");
+        var buttons = Enumerable.Range(0, 3).Select(i => Scenes.Make<Button>("Answer" + i, answers)).ToArray();
         Host.Set(answers, "_answerButtons", buttons);
         Host.Set(answers, "_answerTexts", buttons.Select(b => (TMP_Text)b.gameObject.AddComponent<TextMeshProUGUI>()).ToArray());
-        var module = Part<DialogueModule>(panel, "_imageModule");
+        var module = Scenes.Child<DialogueModule>(panel, "_imageModule");
         Host.Set(module, "_image", module.gameObject.AddComponent<Image>());
         var sprites = Host.Set(ScriptableObject.CreateInstance<SpritesRepository>(), "_sprites", Maps);
         Host.Set(module, "_spritesRepository", sprites);
         Host.Set(ui, "_panels", new UIPanel[] { panel });
         panel.gameObject.SetActive(false);
-    }
-
-    private static T Part<T>(Component owner, string field) where T : Component
-    {
-        var part = Make<T>(field.Substring(1), owner);
-        Host.Set(owner, field, part);
-        return part;
-    }
-
-    private static T Make<T>(string name, Component parent = null) where T : Component
-    {
-        var component = new GameObject(name).AddComponent<T>();
-        component.transform.SetParent(parent?.transform);
-        return component;
     }
 
     private static DialogueSettings Dialogue(params DialogueReplic[] replics) =>
