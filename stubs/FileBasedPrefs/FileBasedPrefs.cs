@@ -45,8 +45,9 @@ public static class FileBasedPrefs
 
     public static void ManualySave()
     {
-        Directory.CreateDirectory(Path.GetDirectoryName(GetSaveFilePath()));
-        File.WriteAllText(GetSaveFilePath(), JsonSerializer.Serialize(Values));
+        var path = GetSaveFilePath();
+        Directory.CreateDirectory(Path.GetDirectoryName(path));
+        File.WriteAllText(path, JsonSerializer.Serialize(Values));
     }
 
     private static void Set(string key, string value)

@@ -102,7 +102,8 @@ namespace UnityEngine
         public static void Hold(KeyCode key) => Input.Press(key, true);
         public static void Release(KeyCode key) => Input.Release(key);
 
-        public static void Focus(bool hasFocus) => Each("OnApplicationFocus", hasFocus);
+        // Unity tells every active behaviour, started or not.
+        public static void Focus(bool hasFocus) => Live<MonoBehaviour>().ForEach(b => Invoke(b, "OnApplicationFocus", hasFocus));
 
         // Sets a serialized field by name, as a scene or asset file would.
         public static T Set<T>(T target, string field, object value)
@@ -152,11 +153,11 @@ namespace UnityEngine
             Objects.Where(go => go.activeInHierarchy).SelectMany(go => go.components).OfType<T>()
                 .Where(c => !(c is Behaviour b) || b.enabled).ToList();
 
-        private static void Each(string method, params object[] args)
+        private static void Each(string method)
         {
-            foreach (var behaviour in Live<MonoBehaviour>().Where(b => b.started || method.StartsWith("OnApplication")))
+            foreach (var behaviour in Live<MonoBehaviour>().Where(b => b.started))
             {
-                if (behaviour && behaviour.isActiveAndEnabled) Invoke(behaviour, method, args);
+                if (behaviour && behaviour.isActiveAndEnabled) Invoke(behaviour, method);
             }
         }
 
