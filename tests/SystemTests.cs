@@ -132,6 +132,13 @@ public class SystemTests : GameTest
         Assert.NotSame(tex, custom);
         Assert.All(custom.GetPixels(), c => Assert.Contains(c, colours));
         Assert.Equal(3, custom.GetPixels().Distinct().Count());
+        float Grey(Color c) => c.r * 0.21f + c.g * 0.72f + c.b * 0.07f;
+        var cells = custom.GetPixels();
+        for (int i = 0; i < cells.Length; i++)
+        {
+            float grey = (i / 36 * 0.21f + i / 6 % 6 * 0.72f + i % 6 * 0.07f) * 0.2f;
+            Assert.Equal(colours.Min(c => System.MathF.Abs(Grey(c) - grey)), System.MathF.Abs(Grey(cells[i]) - grey), 5);
+        }
     }
 
     [Fact]
