@@ -38,6 +38,7 @@ public static class Scenes
         core.menuSource = core.gameObject.AddComponent<AudioSource>();
         core.menuSource.clip = new AudioClip { name = "MenuTheme" };
         core.gameObject.AddComponent<SteamTest>();
+        Sounds(null).menuThemeSource = core.menuSource;
 
         var intro = Make<IntroAnimator>("IntroAnimator");
         var logo = Logos(intro);
@@ -188,13 +189,19 @@ public static class Scenes
     private static UISystem UI()
     {
         var ui = Make<UISystem>("UISystem");
-        ui.soundsController = Make<SoundsController>("SoundsController", ui);
-        Child<AudioSource>(ui.soundsController, "_uiSource");
-        Child<AudioSource>(ui.soundsController, "_wipersSource").clip = new AudioClip { name = "Wipers" };
-        Child<AudioSource>(ui.soundsController, "_rainSource").clip = new AudioClip { name = "Rain" };
-        Host.Set(ui.soundsController, "_btnClip", new AudioClip { name = "Click" });
-        Host.Set(ui.soundsController, "_switchClip", new AudioClip { name = "Switch" });
+        ui.soundsController = Sounds(ui);
         return ui;
+    }
+
+    private static SoundsController Sounds(Component parent)
+    {
+        var sounds = Make<SoundsController>("SoundsController", parent);
+        Child<AudioSource>(sounds, "_uiSource");
+        Child<AudioSource>(sounds, "_wipersSource").clip = new AudioClip { name = "Wipers" };
+        Child<AudioSource>(sounds, "_rainSource").clip = new AudioClip { name = "Rain" };
+        Host.Set(sounds, "_btnClip", new AudioClip { name = "Click" });
+        Host.Set(sounds, "_switchClip", new AudioClip { name = "Switch" });
+        return sounds;
     }
 
     private static void Fading(bool blackOnAwake)

@@ -151,7 +151,10 @@ public class MenuTests : GameTest
         AssertBackInMenu("SettingsPanel");
 
         new Profile().Assign();
-        StartInMenu();
+        Start(Consts.SCENE_INDEX__INTRO);
+        Assert.Equal(0.45f, GameCore.CoreObject.menuSource.volume, 3);
+        Press(KeyCode.Space);
+        Host.Run(1);
         Assert.Equal("Russian", LocalizationManager.Language);
         Assert.Equal((1280, 720, false), (Screen.currentResolution.width, Screen.currentResolution.height, Screen.fullScreen));
         Assert.Equal(0.55f, Find<AudioSource>("UiSource").volume, 3);

@@ -264,6 +264,7 @@ public class RoadTests : GameTest
         Touch("Finish");
         Steam("achievement unlocked DEATH_ACH");
         Steam("achievement progress DEATH_10_ACH 1/10");
+        Host.Focus(false);
         Host.Run(2);
         Assert.True(Alpha("Logo1Image") > 0);
         Host.Run(25);

@@ -26,7 +26,7 @@ namespace UnityEngine
         // A new run of the player: every object of the last run is gone, time and input start over.
         public static void Start(int buildIndex)
         {
-            Objects.ForEach(go => Subtree(go).ToList().ForEach(MarkDestroyed));
+            Objects.ForEach(MarkDestroyed);
             Objects.Clear();
             Coroutines.Clear();
             ToDestroy.Clear();

@@ -21,7 +21,7 @@ namespace UnityEngine
         public static implicit operator bool(Object obj) => !IsNull(obj);
         public override bool Equals(object other) => other is Object obj ? this == obj : other == null && IsNull(this);
         public override int GetHashCode() => base.GetHashCode();
-        public override string ToString() => name;
+        public override string ToString() => IsNull(this) ? "null" : name;
 
         public static void Destroy(Object obj) => Host.Destroy(obj, false);
         public static void DestroyImmediate(Object obj) => Host.Destroy(obj, true);
@@ -101,6 +101,8 @@ namespace UnityEngine
                     components.Remove(transform);
                     t.position = transform.position;
                     t.rotation = transform.rotation;
+                    t.SetParent(transform.parent);
+                    transform.SetParent(null);
                 }
                 transform = t;
                 components.Insert(0, t);
@@ -139,8 +141,14 @@ namespace UnityEngine
     public class Component : Object
     {
         internal bool awoken;
+        private GameObject _gameObject;
 
-        public GameObject gameObject { get; internal set; }
+        // As Unity: a destroyed component's gameObject, and so its transform, throws.
+        public GameObject gameObject
+        {
+            get => destroyed ? throw new MissingReferenceException("The " + GetType().Name + " has been destroyed") : _gameObject;
+            internal set => _gameObject = value;
+        }
         public Transform transform => gameObject.transform;
         public override string name { get => gameObject.name; set => gameObject.name = value; }
 
@@ -199,6 +207,11 @@ namespace UnityEngine
         public Vector2 anchoredPosition { get; set; }
         public Vector2 sizeDelta { get; set; }
         public Rect rect => new Rect(0, 0, sizeDelta.x, sizeDelta.y);
+    }
+
+    public class MissingReferenceException : Exception
+    {
+        public MissingReferenceException(string message) : base(message) { }
     }
 
     public class ScriptableObject : Object
