@@ -145,6 +145,7 @@ public class MenuTests : GameTest
         Click("ResolutionSwitcher/PreviousButton");
         Click("ApplyResolButton");
         Assert.Equal((1280, 720, false), (Screen.currentResolution.width, Screen.currentResolution.height, Screen.fullScreen));
+        Assert.Equal(1280, new Profile().GlobalData.ScreenResolution.x);
         Click("OutlineSwitcher");
         Assert.Equal("Off", Text("OutlineSwitcher"));
         Press(KeyCode.Escape);

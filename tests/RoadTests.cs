@@ -69,7 +69,10 @@ public class RoadTests : GameTest
         Assert.InRange(Proxy.currSpeed, 59, 60.5f);
         Assert.Equal(2, engine.pitch);
         Assert.Equal(300, needle.eulerAngles.z, 1);
-        Press(KeyCode.E);
+        Host.Hold(KeyCode.E);
+        Host.Run(0.2f);
+        Host.Release(KeyCode.E);
+        Assert.Equal(1, Get<int>(Object.FindObjectOfType<Driver>(), "currentGear"));
         Host.Run(2);
         Assert.True(Proxy.currSpeed > 70);
         Assert.InRange(engine.pitch, 1.5f, 1.95f);
@@ -139,6 +142,7 @@ public class RoadTests : GameTest
         Host.Run(2);
         Assert.Equal(dust, Alpha("WipingGlassPart"));
         Press(KeyCode.F);
+        Assert.Equal("Spit", Find<Animator>("WaterSplashLeft").state);
         Host.Run(2);
         Assert.True(Alpha("WipingGlassPart") < 0.21f);
         Assert.True(Alpha("GlassImage") < dust);
@@ -173,6 +177,9 @@ public class RoadTests : GameTest
         Assert.Equal("Evening", Tex("Sky", "_MainTex"));
         Assert.StartsWith("Evening", Tex("Weather", "_MainTex"));
         Assert.Equal("Evening", Hills);
+        var sprite = Find<SpriteRenderer>("Hills/Renderer").sprite;
+        Host.Frame();
+        Assert.Same(sprite, Find<SpriteRenderer>("Hills/Renderer").sprite);
         Object.FindObjectOfType<Game>().changeTime();
         Host.Run(3.5f);
         Assert.Contains("\nNIGHT\n", Output);
@@ -353,13 +360,17 @@ public class RoadTests : GameTest
 
     // Rules: the saved gearbox, the time and weather cycles, the counters.
     [Fact]
-    public void SavedAutomaticGearboxShiftsUpWithoutE()
+    public void SavedAutomaticGearboxShiftsUpWithoutEAndItsRunUnlocksAutoRunAch()
     {
         FileBasedPrefs.SetInt("transmission", 1);
         StartDriving();
         Host.Hold(KeyCode.W);
         Host.Run(10);
         Assert.True(Proxy.currSpeed > 90);
+        FinishHalf();
+        FinishHalf();
+        Steam("achievement unlocked AUTO_RUN_ACH");
+        Assert.DoesNotContain("MANUAL_RUN_ACH", Output);
     }
 
     [Fact]

@@ -78,6 +78,20 @@ public class SystemTests : GameTest
     }
 
     [Fact]
+    public void DialogueWithNoReplicToShowOrNoImageModuleStillGoesOn()
+    {
+        int calls = 0;
+        var panel = OpenDialogue(Dialogue(Replic(-1, "dry", new[] { "Sunny" })), () => calls++);
+        Host.Run(3);
+        Assert.False(panel.IsOpen);
+        Assert.Equal(1, calls);
+        Host.Set(OpenDialogue(Dialogue(Replic(1, null, new[] { "Map" })), null), "_imageModule", null);
+        Host.Run(2);
+        Assert.Equal("Map", Find<TMP_Text>("ReplicText").text);
+        Assert.DoesNotContain("Exception", Output);
+    }
+
+    [Fact]
     public void SteamGetsAchievementsProgressBestScoresAndTheSaveFile()
     {
         Start(0);

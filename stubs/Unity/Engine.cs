@@ -84,7 +84,7 @@ namespace UnityEngine
         public int height;
     }
 
-    // A display stand-in with a few resolutions.
+    // A display stand-in with a few resolutions; as in Unity, a new resolution takes effect when the frame ends.
     public static class Screen
     {
         public static Resolution[] resolutions { get; } =
@@ -99,13 +99,25 @@ namespace UnityEngine
         public static int width => currentResolution.width;
         public static int height => currentResolution.height;
 
+        private static Resolution? _pending;
+
         public static void SetResolution(int width, int height, bool fullscreen)
         {
-            currentResolution = new Resolution { width = width, height = height };
+            _pending = new Resolution { width = width, height = height };
             fullScreen = fullscreen;
         }
 
-        internal static void Reset() => SetResolution(1920, 1080, true);
+        internal static void EndFrame()
+        {
+            currentResolution = _pending ?? currentResolution;
+            _pending = null;
+        }
+
+        internal static void Reset()
+        {
+            SetResolution(1920, 1080, true);
+            EndFrame();
+        }
     }
 
     public static class Debug

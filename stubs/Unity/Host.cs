@@ -81,6 +81,7 @@ namespace UnityEngine
                 }
             }
             Input.EndFrame();
+            Screen.EndFrame();
             ToDestroy.ToList().ForEach(obj => Destroy(obj, true));
             ToDestroy.Clear();
             if (_sceneToLoad is int index)

@@ -26,7 +26,10 @@ public class Hills : MonoBehaviour
         if (game.l > 0.999)
         {
             Texture2D text = (Texture2D)renderer.sharedMaterial.GetTexture("_Texture2");
-            renderer.sprite = Sprite.Create(text, new Rect(0, 0, text.width, text.height), new Vector2(0.5f, 0.5f));
+            if (renderer.sprite == null || renderer.sprite.texture != text)
+            {
+                renderer.sprite = Sprite.Create(text, new Rect(0, 0, text.width, text.height), new Vector2(0.5f, 0.5f));
+            }
         }
     }
 

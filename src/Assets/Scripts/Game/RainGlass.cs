@@ -136,9 +136,9 @@ public class RainGlass : MonoBehaviour
 
     private IEnumerator fluidDisappear()
     {
+        yield return new WaitForSeconds(fluidDisappearDelay);
         waterSplashLeft.Play("Hidden");
         waterSplashRight.Play("Hidden");
-        yield return new WaitForSeconds(fluidDisappearDelay);
         isFluidOnGlass = false;
     }
 }

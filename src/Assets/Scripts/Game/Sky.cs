@@ -37,7 +37,10 @@ public class Sky : MonoBehaviour
             if (isWorkingWithSprites == true)
             {
                 Texture2D text = (Texture2D)renderer.sharedMaterial.GetTexture("_Texture2");
-                temp.sprite = Sprite.Create(text, new Rect(0, 0, text.width, text.height), new Vector2(0.5f, 0.5f));
+                if (temp.sprite == null || temp.sprite.texture != text)
+                {
+                    temp.sprite = Sprite.Create(text, new Rect(0, 0, text.width, text.height), new Vector2(0.5f, 0.5f));
+                }
             }
             else
             {

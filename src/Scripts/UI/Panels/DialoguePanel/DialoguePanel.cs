@@ -58,6 +58,7 @@ namespace UI
                 _answersController.Hide();
                 _skipTextTypingButton.gameObject.SetActive(false);
                 _indexes = new Vector2Int(-1, -1);
+                _replic = null;
                 _dialogueArgs = new DialogueArgs();
                 DoMove(_panelTransform, _closedPanelPoint, _openedPanelPoint, 0.8f, 0.08f, ShowNextReplic);
             }
@@ -108,7 +109,7 @@ namespace UI
                 _indexes.y = -1;
                 ShowNextPhrase();
 
-                if(_replic.ModuleData != -1)
+                if(_replic.ModuleData != -1 && _imageModule != null)
                 {
                     _imageModule.ShowImage(_replic.ModuleData);
                 }
@@ -247,7 +248,7 @@ namespace UI
                 Close();
             }
 
-            _replic.DoEffects(_dialogueArgs);
+            _replic?.DoEffects(_dialogueArgs);
             _callback?.Invoke();
         }
     }

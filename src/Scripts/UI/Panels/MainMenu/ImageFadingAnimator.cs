@@ -154,8 +154,8 @@ namespace UI
 
         private void EndAnimation()
         {
-            _callback?.Invoke();
             BreakAnimation();
+            _callback?.Invoke();
         }
 
         private void BreakAnimation()
