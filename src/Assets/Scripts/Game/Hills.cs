@@ -25,10 +25,10 @@ public class Hills : MonoBehaviour
 
         if (game.l > 0.999)
         {
-            Texture2D text = (Texture2D)renderer.sharedMaterial.GetTexture("_Texture2");
-            if (renderer.sprite == null || renderer.sprite.texture != text)
+            Texture2D texture = (Texture2D)renderer.sharedMaterial.GetTexture("_Texture2");
+            if (renderer.sprite == null || renderer.sprite.texture != texture)
             {
-                renderer.sprite = Sprite.Create(text, new Rect(0, 0, text.width, text.height), new Vector2(0.5f, 0.5f));
+                renderer.sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
             }
         }
     }

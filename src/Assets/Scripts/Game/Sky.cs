@@ -10,13 +10,13 @@ public class Sky : MonoBehaviour
     [SerializeField] private Renderer renderer;
 
     private bool isWorkingWithSprites;
-    private SpriteRenderer temp;
+    private SpriteRenderer spriteRenderer;
 
     private void Start()
     {
         if (renderer is SpriteRenderer)
         {
-            temp = (SpriteRenderer)renderer;
+            spriteRenderer = (SpriteRenderer)renderer;
             isWorkingWithSprites = true;
         }
 
@@ -36,10 +36,10 @@ public class Sky : MonoBehaviour
         {
             if (isWorkingWithSprites == true)
             {
-                Texture2D text = (Texture2D)renderer.sharedMaterial.GetTexture("_Texture2");
-                if (temp.sprite == null || temp.sprite.texture != text)
+                Texture2D texture = (Texture2D)renderer.sharedMaterial.GetTexture("_Texture2");
+                if (spriteRenderer.sprite == null || spriteRenderer.sprite.texture != texture)
                 {
-                    temp.sprite = Sprite.Create(text, new Rect(0, 0, text.width, text.height), new Vector2(0.5f, 0.5f));
+                    spriteRenderer.sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
                 }
             }
             else

@@ -10,17 +10,17 @@ public class SteamTest : MonoBehaviour
     private const uint SteamAppId = 0;
 
     private bool trigger;
-    private static SteamTest i;
+    private static SteamTest instance;
 
     public static SteamTest Instance()
     {
-        return i;
+        return instance;
     }
 
     // Start is called before the first frame update
     void Start()
     {
-        i = this;
+        instance = this;
         DontDestroyOnLoad(gameObject);
         if (!SteamClient.IsValid)
             SteamClient.Init(SteamAppId);//НЕ ТРОГАТЬ, ID ИГРЫ В СТИМЕ
