@@ -64,8 +64,7 @@ public class SteamTest : MonoBehaviour
         Debug.Log("started async");
         Leaderboard? board = await SteamUserStats.FindLeaderboardAsync(name);
         Debug.Log("leaderboard loaded");
-        var t = board.Value.SubmitScoreAsync(score);
-        await t;
+        await board.Value.SubmitScoreAsync(score);
         Debug.Log("score sent");
     }
 
