@@ -163,6 +163,9 @@ public class MenuTests : GameTest
         Assert.Equal("Автомат", Text("TransmissionSwitcher"));
         Assert.Equal(("Русский", "1280 x 720", "Windowed", "Off", "45"), (Text("LangSwitcher"), Text("ResolutionSwitcher"),
             Text("FullScreenSwitcher"), Text("OutlineSwitcher"), Text("MusicVolume")));
+        Click("ResolutionSwitcher/NextButton");
+        Click("SettingsPanel/BackButton");
+        Assert.Equal(1280, new Profile().GlobalData.ScreenResolution.x);
     }
 
     [Fact]
